@@ -1,0 +1,156 @@
+using System;
+using System.Threading;
+using System.Collections.Generic;
+using VideoOS.Platform.DriverFramework;
+using VideoOS.Platform.DriverFramework.Base;
+using VideoOS.Platform.DriverFramework.Exceptions;
+using VideoOS.Platform.DriverFramework.Managers;
+using VideoOS.Platform.DriverFramework.Definitions;
+
+namespace IPADriver
+{
+    public class IPADriverOutputManager : OutputManager
+    {
+        private IPADriverContainer Container
+        {
+            get { return base.Container as IPADriverContainer; }
+        }
+
+        /// <summary>
+        /// Holds a reference to each pending pulse timer until it fires, so the timer is not
+        /// collected before it switches the output off.
+        /// </summary>
+        private readonly HashSet<TriggerTimerMap> _triggerTimers = new HashSet<TriggerTimerMap>();
+        /// <summary>
+        /// Indexes 0 to 2 match outputs 1 to 3.
+        /// </summary>
+        private bool[] _doStates = new bool[3] { false, false, false };
+
+        public IPADriverOutputManager(IPADriverContainer container)
+            : base(container)
+        {
+        }
+
+        /// <summary>
+        /// Throws for any id that is not one of the three outputs. A string that is not a Guid
+        /// makes the Guid constructor throw FormatException.
+        /// </summary>
+        public override bool? IsActivated(string deviceId)
+        {
+            if (new Guid(deviceId) == Constants.Output1Id)
+            {
+                return _doStates[0];
+            }
+            else if (new Guid(deviceId) == Constants.Output2Id)
+            {
+                return _doStates[1];
+            }
+            else if (new Guid(deviceId) == Constants.Output3Id)
+            {
+                return _doStates[2];
+            }
+            
+            throw new Exception("Is activated called for other device");
+        }
+
+        /// <summary>
+        /// Switches the output on at once and schedules the switch-off after durationMs. A period
+        /// of -1 makes the timer fire only once. Overlapping pulses on one output each get their
+        /// own timer, and the first to fire switches the output off.
+        /// </summary>
+        public override void TriggerOutput(string deviceId, int durationMs)
+        {
+            if (new Guid(deviceId) == Constants.Output1Id ||
+                new Guid(deviceId) == Constants.Output2Id ||
+                new Guid(deviceId) == Constants.Output3Id)
+            {
+                // Turn ON output
+                ActivateOutput(deviceId);
+                // Create timer for turning off after given duration
+                var triggerTimerMap = new TriggerTimerMap();
+                triggerTimerMap.DeviceId = deviceId;
+                triggerTimerMap.TriggerTimer = new Timer(TimerCallback, triggerTimerMap, durationMs, -1);
+                _triggerTimers.Add(triggerTimerMap);
+            }
+            else
+            {
+                throw new MIPDriverException("Device does not support Output commands");
+            }
+        }
+
+        /// <summary>
+        /// The output numbers "1" to "3" sent to the gateway map to the three output Guids. The
+        /// event is raised only after the gateway call returns, so a call that throws raises no
+        /// event.
+        /// </summary>
+        public override void ActivateOutput(string deviceId)
+        {
+            if (new Guid(deviceId) == Constants.Output1Id)
+            {
+                Container.ConnectionManager.SetOutputState("1", true);
+                Container.EventManager.NewEvent(deviceId, EventId.OutputActivated);
+                return;
+            }
+            else if (new Guid(deviceId) == Constants.Output2Id)
+            {
+                Container.ConnectionManager.SetOutputState("2", true);
+                Container.EventManager.NewEvent(deviceId, EventId.OutputActivated);
+                return;
+            }
+            else if (new Guid(deviceId) == Constants.Output3Id)
+            {
+                Container.ConnectionManager.SetOutputState("3", true);
+                Container.EventManager.NewEvent(deviceId, EventId.OutputActivated);
+                return;
+            }
+
+            throw new MIPDriverException("Device does not support Output commands");
+        }
+
+        public override void DeactivateOutput(string deviceId)
+        {
+            if (new Guid(deviceId) == Constants.Output1Id)
+            {
+                Container.ConnectionManager.SetOutputState("1", false);
+                Container.EventManager.NewEvent(deviceId, EventId.OutputDeactivated);
+                return;
+            }
+            else if (new Guid(deviceId) == Constants.Output2Id)
+            {
+                Container.ConnectionManager.SetOutputState("2", false);
+                Container.EventManager.NewEvent(deviceId, EventId.OutputDeactivated);
+                return;
+            }
+            else if (new Guid(deviceId) == Constants.Output3Id)
+            {
+                Container.ConnectionManager.SetOutputState("3", false);
+                Container.EventManager.NewEvent(deviceId, EventId.OutputDeactivated);
+                return;
+            }
+
+            throw new MIPDriverException("Device does not support Output commands");
+        }
+
+        /// <summary>
+        /// Runs on a thread-pool thread. Switches the output off, then removes its timer from the
+        /// set and disposes it.
+        /// </summary>
+        private void TimerCallback(Object state)
+        {
+            var triggerTimerMap = state as TriggerTimerMap;
+            if (null == triggerTimerMap)
+            {
+                throw new Exception("Map state unknown");
+            }
+            DeactivateOutput(triggerTimerMap.DeviceId);
+            _triggerTimers.Remove(triggerTimerMap);
+            triggerTimerMap.TriggerTimer.Dispose();
+        }
+    }
+
+    internal class TriggerTimerMap
+    {
+        internal Timer TriggerTimer;
+        internal String DeviceId;
+    }
+}
