@@ -1,0 +1,56 @@
+using System;
+using VideoOS.Platform.DriverFramework.Definitions;
+using VideoOS.Platform.DriverFramework.Exceptions;
+using Xunit;
+
+namespace IPADriver.Tests
+{
+    public class OutputTests
+    {
+        private readonly TestGateway _gateway = new TestGateway();
+
+        [Fact]
+        public void ActivateAndDeactivateSwitchTheOutputAndRecordIt()
+        {
+            var outputs = _gateway.Connect().OutputManager;
+            var output1 = Constants.Output1Id.ToString();
+
+            outputs.ActivateOutput(output1);
+            Assert.Equal("true", _gateway.Listing()["output1"]);
+            Assert.Equal((output1, EventId.OutputActivated), _gateway.NextEvent());
+            Assert.True(outputs.IsActivated(output1));
+            Assert.False(outputs.IsActivated(Constants.Output2Id.ToString()));
+
+            outputs.DeactivateOutput(output1);
+            Assert.Equal("false", _gateway.Listing()["output1"]);
+            Assert.Equal((output1, EventId.OutputDeactivated), _gateway.NextEvent());
+            Assert.False(outputs.IsActivated(output1));
+        }
+
+        [Fact]
+        public void TriggerSwitchesTheOutputOnAtOnceAndOffAfterTheDuration()
+        {
+            var outputs = _gateway.Connect().OutputManager;
+            var output2 = Constants.Output2Id.ToString();
+
+            outputs.TriggerOutput(output2, 300);
+            Assert.Equal("true", _gateway.Listing()["output2"]);
+            Assert.Equal((output2, EventId.OutputActivated), _gateway.NextEvent());
+
+            Assert.Equal((output2, EventId.OutputDeactivated), _gateway.NextEvent());
+            Assert.Equal("false", _gateway.Listing()["output2"]);
+            Assert.False(outputs.IsActivated(output2));
+        }
+
+        [Fact]
+        public void AnInputIsNoOutput()
+        {
+            var outputs = _gateway.Connect().OutputManager;
+            var input1 = Constants.Input1Id.ToString();
+
+            Assert.Throws<MIPDriverException>(() => outputs.ActivateOutput(input1));
+            Assert.Throws<MIPDriverException>(() => outputs.TriggerOutput(input1, 300));
+            Assert.ThrowsAny<Exception>(() => outputs.IsActivated(input1));
+        }
+    }
+}
