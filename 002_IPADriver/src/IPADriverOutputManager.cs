@@ -88,18 +88,21 @@ namespace IPADriver
             if (new Guid(deviceId) == Constants.Output1Id)
             {
                 Container.ConnectionManager.SetOutputState("1", true);
+                _doStates[0] = true;
                 Container.EventManager.NewEvent(deviceId, EventId.OutputActivated);
                 return;
             }
             else if (new Guid(deviceId) == Constants.Output2Id)
             {
                 Container.ConnectionManager.SetOutputState("2", true);
+                _doStates[1] = true;
                 Container.EventManager.NewEvent(deviceId, EventId.OutputActivated);
                 return;
             }
             else if (new Guid(deviceId) == Constants.Output3Id)
             {
                 Container.ConnectionManager.SetOutputState("3", true);
+                _doStates[2] = true;
                 Container.EventManager.NewEvent(deviceId, EventId.OutputActivated);
                 return;
             }
@@ -112,18 +115,21 @@ namespace IPADriver
             if (new Guid(deviceId) == Constants.Output1Id)
             {
                 Container.ConnectionManager.SetOutputState("1", false);
+                _doStates[0] = false;
                 Container.EventManager.NewEvent(deviceId, EventId.OutputDeactivated);
                 return;
             }
             else if (new Guid(deviceId) == Constants.Output2Id)
             {
                 Container.ConnectionManager.SetOutputState("2", false);
+                _doStates[1] = false;
                 Container.EventManager.NewEvent(deviceId, EventId.OutputDeactivated);
                 return;
             }
             else if (new Guid(deviceId) == Constants.Output3Id)
             {
                 Container.ConnectionManager.SetOutputState("3", false);
+                _doStates[2] = false;
                 Container.EventManager.NewEvent(deviceId, EventId.OutputDeactivated);
                 return;
             }
