@@ -79,9 +79,13 @@ namespace IPADriver.Tests
                 System.Threading.Thread.Sleep(500);
             }
 
-            Assert.Equal((Constants.Input2Id.ToString(), EventId.InputActivated), _gateway.NextEvent());
+            var activated = (Constants.Input2Id.ToString(), EventId.InputActivated);
+            Assert.Equal(activated, _gateway.NextEvent());
             _gateway.PostInput("2", false);
-            Assert.Equal((Constants.Input2Id.ToString(), EventId.InputDeactivated), _gateway.NextEvent());
+            var next = _gateway.NextEvent();
+            while (next == activated)
+                next = _gateway.NextEvent(); // a try that came after the first event
+            Assert.Equal((Constants.Input2Id.ToString(), EventId.InputDeactivated), next);
         }
     }
 }
