@@ -38,6 +38,9 @@ namespace IPADriver.Tests
         [Fact]
         public void SetOutputStateSwitchesThatOutput()
         {
+            Assert.Throws<HttpRequestException>(() => _gateway.Client.SetOutputState(TestGateway.Mac, "3", true, TestGateway.User, "wrong"));
+            Assert.Equal("false", _gateway.Listing()["output3"]);
+
             _gateway.Client.SetOutputState(TestGateway.Mac, "3", true, TestGateway.User, TestGateway.Password);
 
             Assert.Equal("true", _gateway.Listing()["output3"]);

@@ -45,7 +45,8 @@ namespace DalteRel {
       var request = new SetOutputRequest(user, password, state);
       var data = JsonConvert.SerializeObject(request);
       var path = BasePath + "/devices/" + mac + "/output/" + output;
-      var responseTask = client.PostAsync(path, new StringContent(data, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync();
+      var response = client.PostAsync(path, new StringContent(data, Encoding.UTF8, "application/json")).Result;
+      response.EnsureSuccessStatusCode();
     }
 
     public void PairDevice(string mac, string user, string password)
