@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using VideoOS.Platform.DriverFramework.Data.Settings;
 using VideoOS.Platform.DriverFramework.Definitions;
 using VideoOS.Platform.DriverFramework.Exceptions;
 using Xunit;
@@ -30,7 +32,8 @@ namespace IPADriver.Tests
         [Fact]
         public void TriggerSwitchesTheOutputOnAtOnceAndOffAfterTheDuration()
         {
-            var outputs = _gateway.Connect().OutputManager;
+            var container = _gateway.Connect();
+            var outputs = container.OutputManager;
             var output2 = Constants.Output2Id.ToString();
 
             outputs.TriggerOutput(output2, 300);
@@ -40,6 +43,16 @@ namespace IPADriver.Tests
             Assert.Equal((output2, EventId.OutputDeactivated), _gateway.NextEvent());
             Assert.Equal("false", _gateway.Listing()["output2"]);
             Assert.False(outputs.IsActivated(output2));
+
+            // The host reconnects with a wrong password while a pulse runs: the gateway refuses the
+            // switch-off, so the output stays on, and the driver goes on.
+            outputs.TriggerOutput(output2, 300);
+            Assert.Equal((output2, EventId.OutputActivated), _gateway.NextEvent());
+            container.ConnectionManager.Close();
+            container.ConnectionManager.Connect(_gateway.HardwareUri, TestGateway.User, TestGateway.Secure("wrong"), new List<HardwareSetting>());
+            Assert.False(_gateway.Events.TryTake(out _, 1000), "an event came");
+            Assert.Equal("true", _gateway.Listing()["output2"]);
+            Assert.True(outputs.IsActivated(output2));
         }
 
         [Fact]

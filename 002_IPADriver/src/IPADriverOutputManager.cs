@@ -66,11 +66,14 @@ namespace IPADriver
             {
                 // Turn ON output
                 ActivateOutput(deviceId);
-                // Create timer for turning off after given duration
+                // Create timer for turning off after given duration. It starts only once it is
+                // stored, so even a zero duration finds it in the set.
                 var triggerTimerMap = new TriggerTimerMap();
                 triggerTimerMap.DeviceId = deviceId;
-                triggerTimerMap.TriggerTimer = new Timer(TimerCallback, triggerTimerMap, durationMs, -1);
-                _triggerTimers.Add(triggerTimerMap);
+                triggerTimerMap.TriggerTimer = new Timer(TimerCallback, triggerTimerMap, Timeout.Infinite, -1);
+                lock (_triggerTimers)
+                    _triggerTimers.Add(triggerTimerMap);
+                triggerTimerMap.TriggerTimer.Change(durationMs, -1);
             }
             else
             {
@@ -139,7 +142,7 @@ namespace IPADriver
 
         /// <summary>
         /// Runs on a thread-pool thread. Switches the output off, then removes its timer from the
-        /// set and disposes it.
+        /// set and disposes it. A switch-off that fails leaves the output on and recorded as on.
         /// </summary>
         private void TimerCallback(Object state)
         {
@@ -148,8 +151,16 @@ namespace IPADriver
             {
                 throw new Exception("Map state unknown");
             }
-            DeactivateOutput(triggerTimerMap.DeviceId);
-            _triggerTimers.Remove(triggerTimerMap);
+            try
+            {
+                DeactivateOutput(triggerTimerMap.DeviceId);
+            }
+            catch (Exception)
+            {
+                // An exception here would end the process.
+            }
+            lock (_triggerTimers)
+                _triggerTimers.Remove(triggerTimerMap);
             triggerTimerMap.TriggerTimer.Dispose();
         }
     }
