@@ -55,8 +55,8 @@ namespace IPADriver
 
         /// <summary>
         /// Switches the output on at once and schedules the switch-off after durationMs. A period
-        /// of -1 makes the timer fire only once. Overlapping pulses on one output each get their
-        /// own timer, and the first to fire switches the output off.
+        /// of Timeout.Infinite makes the timer fire only once. Overlapping pulses on one output each
+        /// get their own timer, and the first to fire switches the output off.
         /// </summary>
         public override void TriggerOutput(string deviceId, int durationMs)
         {
@@ -70,10 +70,10 @@ namespace IPADriver
                 // stored, so even a zero duration finds it in the set.
                 var triggerTimerMap = new TriggerTimerMap();
                 triggerTimerMap.DeviceId = deviceId;
-                triggerTimerMap.TriggerTimer = new Timer(TimerCallback, triggerTimerMap, Timeout.Infinite, -1);
+                triggerTimerMap.TriggerTimer = new Timer(TimerCallback, triggerTimerMap, Timeout.Infinite, Timeout.Infinite);
                 lock (_triggerTimers)
                     _triggerTimers.Add(triggerTimerMap);
-                triggerTimerMap.TriggerTimer.Change(durationMs, -1);
+                triggerTimerMap.TriggerTimer.Change(durationMs, Timeout.Infinite);
             }
             else
             {
