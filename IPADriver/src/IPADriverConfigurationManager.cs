@@ -64,7 +64,7 @@ namespace IPADriver
 
             var driverInfo = Container.Definition.DriverInfo;
             // The driver declares a single product, so the first entry is the one reported.
-            var the1Product = driverInfo.SupportedProducts.FirstOrDefault();
+            var product = driverInfo.SupportedProducts.FirstOrDefault();
             // Mac turns the dashes in the MAC from the host name into colons and upper-cases it,
             // so "aa-bb-cc" gives "AA:BB:CC".
             var macAddress = Container.ConnectionManager.Mac;
@@ -72,8 +72,8 @@ namespace IPADriver
             // The MAC also serves as the serial number.
             return new ProductInformation
             {
-                ProductId = the1Product.Id,
-                ProductName = the1Product.Name,
+                ProductId = product.Id,
+                ProductName = product.Name,
                 ProductVersion = driverInfo.Version,
                 MacAddress = macAddress,
                 FirmwareVersion = _firmwareVersion,
