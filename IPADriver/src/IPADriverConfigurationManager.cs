@@ -12,7 +12,7 @@ namespace IPADriver
 {
     /// <summary>
     /// Supplies the Management Client with product details and a fixed list of three outputs and
-    /// seven inputs. Hardware settings, setup fields and hardware events are all empty.
+    /// six inputs. Hardware settings, setup fields and hardware events are all empty.
     /// </summary>
     public class IPADriverConfigurationManager : ConfigurationManager
     {
